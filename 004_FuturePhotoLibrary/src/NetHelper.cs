@@ -1,7 +1,7 @@
 using System;
 using System.Net;
 using FuturePhotoCommon;
-using FuturePhotoCommon.Events;
+using static FuturePhotoCommon.Events;
 using System.Xml.Linq;
 using FuturePhotoEntity;
 using System.Collections.ObjectModel;

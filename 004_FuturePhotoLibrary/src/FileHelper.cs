@@ -43,11 +43,14 @@ namespace FuturePhotoLibrary
 
                     // CreateFile overwrites an existing image with the same number.
                     IsolatedStorageFileStream dataFile = iso.CreateFile(Setting.DIR_Img + "//" + fileName + ".jpg");
-                    // The read needs a seekable stream with a known Length, and a single Read call
-                    // is taken to return all the bytes.
-                    byte[] datas = new byte[sm.Length];
-                    sm.Read(datas, 0, (int)sm.Length);
-                    dataFile.Write(datas, 0, datas.Length);
+                    // The stream is copied until Read returns 0, so a download stream with no
+                    // known Length is read whole.
+                    byte[] datas = new byte[4096];
+                    int count;
+                    while ((count = sm.Read(datas, 0, datas.Length)) > 0)
+                    {
+                        dataFile.Write(datas, 0, count);
+                    }
                     dataFile.Flush();
                     dataFile.Close();
                     return true;

@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using FuturePhotoCommon;
-using static FuturePhotoCommon.Events;
 using System.Xml.Linq;
 using FuturePhotoEntity;
 using System.Collections.ObjectModel;
@@ -89,7 +88,7 @@ namespace FuturePhotoLibrary
         private NetHelper() { }
 
         #region 根据名字查询照片编号，并获得照片bitmap
-        public static event WorkDoneEvent WorkDoneEvents;
+        public static event Events.WorkDoneEvent WorkDoneEvents;
 
         /// <summary>
         /// 按照名字获得照片编号，然后后续逻辑处理了。。。
@@ -106,7 +105,7 @@ namespace FuturePhotoLibrary
         #endregion
 
         #region 查询所有留言
-        public static event AllCommentDoneEvent AllCommentDoneEvents;
+        public static event Events.AllCommentDoneEvent AllCommentDoneEvents;
         /// <summary>
         /// 获得这个编号的未来照所有评论
         /// </summary>
@@ -121,7 +120,7 @@ namespace FuturePhotoLibrary
         #endregion
 
         #region 下载图像文件
-        public static event ImageDownloadDoneEvent ImageDownloadDoneEvents;
+        public static event Events.ImageDownloadDoneEvent ImageDownloadDoneEvents;
 
         /// <summary>
         /// 下载图像文件
@@ -138,7 +137,7 @@ namespace FuturePhotoLibrary
 
 
         #region 发送评论
-        public static event PostCommentDoneEvent PostCommentDoneEvents;
+        public static event Events.PostCommentDoneEvent PostCommentDoneEvents;
         /// <summary>
         /// 发送评论
         /// </summary>

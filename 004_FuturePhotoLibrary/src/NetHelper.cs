@@ -112,10 +112,10 @@ namespace FuturePhotoLibrary
         /// <param name="number"></param>
         public static void GetComment(string number)
         {
-            // All request kinds share the single _number field, so overlapping requests of
-            // different kinds can report the wrong number.
+            // The number goes with the request as its user token, so the completion reports it
+            // even when requests of other kinds overlap.
             _number = number;
-            WcAllComment.DownloadStringAsync(new Uri(string.Format(Setting.API_GetAllCommentURL, _number)));
+            WcAllComment.DownloadStringAsync(new Uri(string.Format(Setting.API_GetAllCommentURL, _number)), _number);
         }
         #endregion
 
@@ -131,7 +131,7 @@ namespace FuturePhotoLibrary
             _number = number;
             // The same value is used as the download number and as the file name the image is
             // saved under.
-            WcImgFile.OpenReadAsync(new Uri(Helper.GetPictureUrlByNumber(number)));
+            WcImgFile.OpenReadAsync(new Uri(Helper.GetPictureUrlByNumber(number)), number);
         }
         #endregion
 
@@ -149,7 +149,7 @@ namespace FuturePhotoLibrary
             _number = number;
             // Name and comment are percent-encoded byte by byte before they go into the query
             // string; the number is inserted unencoded.
-            WcPostComment.DownloadStringAsync(new Uri(string.Format(Setting.API_PostCommentURL, Helper.UrlEncode(name), Helper.UrlEncode(comment), _number)));
+            WcPostComment.DownloadStringAsync(new Uri(string.Format(Setting.API_PostCommentURL, Helper.UrlEncode(name), Helper.UrlEncode(comment), _number)), _number);
         }
         #endregion
 
@@ -255,25 +255,33 @@ namespace FuturePhotoLibrary
                 {
                     if (AllCommentDoneEvents != null)
                     {
+                        AllCommentDoneEventsArgs args;
                         // Parsing runs only when someone is subscribed; malformed XML, or an item
-                        // missing id, name, commentc or time, throws inside this handler.
-                        XDocument xdoc = XDocument.Parse(e.Result);
-                        ObservableCollection<CommentItem> com_Items = new ObservableCollection<CommentItem>();
-                        CommentItem comment_Item;
-
-                        foreach (var item in xdoc.Element("comments").Descendants("comment"))
+                        // missing id, name, commentc or time, fails the whole list.
+                        try
                         {
-                            comment_Item = new CommentItem();
-                            // The id must be an integer string, or int.Parse throws and the whole
-                            // list is lost.
-                            comment_Item.ID = int.Parse(item.Element("id").Value);
-                            comment_Item.User = item.Element("name").Value;
-                            comment_Item.Comment = item.Element("commentc").Value;
-                            comment_Item.Time = item.Element("time").Value;
-                            com_Items.Add(comment_Item);
-                        }
+                            XDocument xdoc = XDocument.Parse(e.Result);
+                            ObservableCollection<CommentItem> com_Items = new ObservableCollection<CommentItem>();
+                            CommentItem comment_Item;
 
-                        AllCommentDoneEventsArgs args = new AllCommentDoneEventsArgs(true, com_Items, _name, _number);
+                            foreach (var item in xdoc.Element("comments").Descendants("comment"))
+                            {
+                                comment_Item = new CommentItem();
+                                // The id must be an integer string, or int.Parse throws and the
+                                // whole list is lost.
+                                comment_Item.ID = int.Parse(item.Element("id").Value);
+                                comment_Item.User = item.Element("name").Value;
+                                comment_Item.Comment = item.Element("commentc").Value;
+                                comment_Item.Time = item.Element("time").Value;
+                                com_Items.Add(comment_Item);
+                            }
+
+                            args = new AllCommentDoneEventsArgs(true, com_Items, _name, (string)e.UserState);
+                        }
+                        catch
+                        {
+                            args = new AllCommentDoneEventsArgs(false, null, _name, string.Empty);
+                        }
                         AllCommentDoneEvents(e, args);
                     }
                 }
@@ -290,7 +298,7 @@ namespace FuturePhotoLibrary
                 {
                     if (PostCommentDoneEvents != null)
                     {
-                        WorkDoneEventsArgs args = new WorkDoneEventsArgs(false, e.Error.ToString(), _name, _number);
+                        WorkDoneEventsArgs args = new WorkDoneEventsArgs(false, e.Error.ToString(), _name, (string)e.UserState);
                         PostCommentDoneEvents(e, args);
                     }
                 }
@@ -300,7 +308,7 @@ namespace FuturePhotoLibrary
                     {
                         // On success the server's raw reply is passed through as the result, even
                         // when it is empty.
-                        WorkDoneEventsArgs args = new WorkDoneEventsArgs(true, e.Result, _name, _number);
+                        WorkDoneEventsArgs args = new WorkDoneEventsArgs(true, e.Result, _name, (string)e.UserState);
                         PostCommentDoneEvents(e, args);
                     }
                 }
@@ -326,12 +334,12 @@ namespace FuturePhotoLibrary
                         {
                             isSuccess = false,
                             name = _name,
-                            number=_number,
+                            number=(string)e.UserState,
                             result=e.Error.Message,
                         });
                     }
                 }
-                else if (FileHelper.SaveImage(e.Result, _number)) //保存成功
+                else if (FileHelper.SaveImage(e.Result, (string)e.UserState)) //保存成功
                 {
                     if (ImageDownloadDoneEvents != null)
                     {
@@ -339,9 +347,13 @@ namespace FuturePhotoLibrary
                         {
                             isSuccess = true,
                             name = _name,
-                            number = _number,
+                            number = (string)e.UserState,
                         });
                     }
+                }
+                else if (ImageDownloadDoneEvents != null) //保存失败
+                {
+                    ImageDownloadDoneEvents(e, new WorkDoneEventsArgs(false, "非常抱歉，保存你的未来照时出现了错误，请重试。", _name, (string)e.UserState));
                 }
             }
         }

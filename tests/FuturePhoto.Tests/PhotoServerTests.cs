@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Windows.Media.Imaging;
 using FuturePhotoCommon;
 using FuturePhotoEntity;
@@ -116,6 +117,20 @@ namespace FuturePhoto.Tests
             AllCommentDoneEventsArgs listed = Next(_allCommentDone);
             Assert.True(listed.isSuccess);
             Assert.Empty(listed.result);
+        }
+
+        [Fact]
+        public async Task CommentListTheClientCannotReadFails()
+        {
+            await using WebApplication server = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+            server.MapGet("/androidAllComment.php", () => "<comments><comment><id>一</id><name>小红</name><commentc>好</commentc><time>今天</time></comment></comments>");
+            await server.StartAsync();
+            WebRequest.DefaultWebProxy = new WebProxy(server.Urls.First());
+
+            CommentHelper.GetInstance().SetComments("101");
+            AllCommentDoneEventsArgs listed = Next(_allCommentDone);
+            Assert.False(listed.isSuccess);
+            Assert.Null(listed.result);
         }
 
         [Fact]

@@ -20,12 +20,14 @@ namespace FuturePhotoLibrary
 
                 // Opening with FileMode.Open throws if the image was never saved; creating the
                 // folder above does not prevent that.
-                IsolatedStorageFileStream dataFile = iso.OpenFile(Setting.DIR_Img + "//" + fileName + ".jpg", FileMode.Open);
-                // SetSource reads the stream right away, so the stream can be closed once it
-                // returns.
-                image.SetSource(dataFile);
-                dataFile.Flush();
-                dataFile.Close();
+                using (IsolatedStorageFileStream dataFile = iso.OpenFile(Setting.DIR_Img + "//" + fileName + ".jpg", FileMode.Open))
+                {
+                    // SetSource reads the stream right away, so the stream can be closed once it
+                    // returns, or once it throws on an image it can't read.
+                    image.SetSource(dataFile);
+                    dataFile.Flush();
+                    dataFile.Close();
+                }
             }
             return image;
         }
@@ -42,24 +44,26 @@ namespace FuturePhotoLibrary
                     }
 
                     // CreateFile overwrites an existing image with the same number.
-                    IsolatedStorageFileStream dataFile = iso.CreateFile(Setting.DIR_Img + "//" + fileName + ".jpg");
-                    // The stream is copied until Read returns 0, so a download stream with no
-                    // known Length is read whole.
-                    byte[] datas = new byte[4096];
-                    int count;
-                    while ((count = sm.Read(datas, 0, datas.Length)) > 0)
+                    using (IsolatedStorageFileStream dataFile = iso.CreateFile(Setting.DIR_Img + "//" + fileName + ".jpg"))
                     {
-                        dataFile.Write(datas, 0, count);
+                        // The stream is copied until Read returns 0, so a download stream with no
+                        // known Length is read whole.
+                        byte[] datas = new byte[4096];
+                        int count;
+                        while ((count = sm.Read(datas, 0, datas.Length)) > 0)
+                        {
+                            dataFile.Write(datas, 0, count);
+                        }
+                        dataFile.Flush();
+                        dataFile.Close();
+                        return true;
                     }
-                    dataFile.Flush();
-                    dataFile.Close();
-                    return true;
                 }
             }
             catch
             {
                 // Any exception, from storage or from reading the stream, comes back as a plain
-                // false.
+                // false, with the file closed.
                 return false;
             }
         }

@@ -100,6 +100,9 @@ namespace FuturePhotoDataBase
             }
             catch
             {
+                // A record that was not saved leaves the list, and its insert is taken back.
+                Items.Remove(table);
+                _DB.Rows.DeleteOnSubmit(table);
                 return false;
             }
             return true;

@@ -81,6 +81,7 @@ namespace FuturePhotoForWP7
             }
             else
             {
+                lstResult.DataContext = null;
                 lblShow.Visibility = Visibility.Visible;
             }
         }

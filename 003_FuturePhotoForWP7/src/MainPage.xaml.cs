@@ -146,7 +146,7 @@ namespace FuturePhotoForWP7
             if (e.isSuccess)
             {
                 //此时要保存数据库了
-                DataBaseHelper.Add(new FuturePhotoTable { Name = _name = e.name, CreateDateTime = System.DateTime.Now, ImgNumber = _number = e.number });
+                DataBaseHelper.Add(new FuturePhotoTable { Name = e.name, CreateDateTime = System.DateTime.Now, ImgNumber = e.number });
                 Helper.GetImgFile(e.number);
             }
             else
@@ -175,6 +175,8 @@ namespace FuturePhotoForWP7
                 picResult.Height = picResultSize[1];
 
                 picResult.Source = img;
+                _name = e.name;
+                _number = e.number;
             }
             else
             {

@@ -111,7 +111,7 @@ namespace FuturePhotoForWP7
                     {
                         BitmapImage img = Helper.GetImage(item.ImgNumber);
                      
-                        double[] picResultSize = Helper.GetPicResultSize((double)img.PixelWidth, (double)img.PixelHeight, picResult.Width, picResult.Height);
+                        double[] picResultSize = Helper.GetPicResultSize(img.PixelWidth, img.PixelHeight, picResult.Width, picResult.Height);
 
                         picResult.Width = picResultSize[0];
                         picResult.Height = picResultSize[1];
@@ -169,7 +169,7 @@ namespace FuturePhotoForWP7
                 BitmapImage img = Helper.GetImage(e.number);
                 
 
-                double[] picResultSize = Helper.GetPicResultSize((double)img.PixelWidth, (double)img.PixelHeight, picResult.Width, picResult.Height);
+                double[] picResultSize = Helper.GetPicResultSize(img.PixelWidth, img.PixelHeight, picResult.Width, picResult.Height);
 
                 picResult.Width = picResultSize[0];
                 picResult.Height = picResultSize[1];

@@ -65,7 +65,7 @@ namespace FuturePhotoForWP7
 
             // Fits the image into the XAML size of picResult while keeping its aspect ratio;
             // result[0] is width, result[1] height.
-            double[] picResultSize = Helper.GetPicResultSize((double)img.PixelWidth, (double)img.PixelHeight, picResult.Width, picResult.Height);
+            double[] picResultSize = Helper.GetPicResultSize(img.PixelWidth, img.PixelHeight, picResult.Width, picResult.Height);
 
             picResult.Width = picResultSize[0];
             picResult.Height = picResultSize[1];

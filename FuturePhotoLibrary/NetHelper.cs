@@ -9,7 +9,6 @@ namespace FuturePhotoLibrary
     public class NetHelper
     {
         private static string _name;
-        private static string _number;
         /// <summary>
         /// One shared client per kind of request, with its completion handler attached once, when
         /// the property first creates it.
@@ -114,8 +113,7 @@ namespace FuturePhotoLibrary
         {
             // The number goes with the request as its user token, so the completion reports it
             // even when requests of other kinds overlap.
-            _number = number;
-            WcAllComment.DownloadStringAsync(new Uri(string.Format(Setting.API_GetAllCommentURL, _number)), _number);
+            WcAllComment.DownloadStringAsync(new Uri(string.Format(Setting.API_GetAllCommentURL, number)), number);
         }
         #endregion
 
@@ -128,7 +126,6 @@ namespace FuturePhotoLibrary
         /// <param name="number"></param>
         public static void GetImgFile(string number)
         {
-            _number = number;
             // The same value is used as the download number and as the file name the image is
             // saved under.
             WcImgFile.OpenReadAsync(new Uri(Helper.GetPictureUrlByNumber(number)), number);
@@ -146,10 +143,9 @@ namespace FuturePhotoLibrary
         /// <param name="number"></param>
         public static void PostComment(string name, string comment, string number)
         {
-            _number = number;
             // Name and comment are percent-encoded byte by byte before they go into the query
             // string; the number is inserted unencoded.
-            WcPostComment.DownloadStringAsync(new Uri(string.Format(Setting.API_PostCommentURL, Helper.UrlEncode(name), Helper.UrlEncode(comment), _number)), _number);
+            WcPostComment.DownloadStringAsync(new Uri(string.Format(Setting.API_PostCommentURL, Helper.UrlEncode(name), Helper.UrlEncode(comment), number)), number);
         }
         #endregion
 

@@ -35,7 +35,7 @@ namespace FuturePhotoDataBase
             }
             return _Instance;
         }
-        private bool IsAddedToDB = true;
+        private bool IsNotLoadedFromDB = true;
         private FuturePhotoTableOperator()
         {
             Items = new ObservableCollection<FuturePhotoTable>();
@@ -66,7 +66,7 @@ namespace FuturePhotoDataBase
         public void SelectData()
         {
             /* loaded from the database only once */
-            if (IsAddedToDB)
+            if (IsNotLoadedFromDB)
             {
                 if (_DB.DatabaseExists())
                 {
@@ -76,7 +76,7 @@ namespace FuturePhotoDataBase
                     }
                 }
             }
-            IsAddedToDB = false;
+            IsNotLoadedFromDB = false;
         }
         public FuturePhotoTable SelectData(string name)
         {

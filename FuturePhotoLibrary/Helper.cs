@@ -75,7 +75,7 @@ namespace FuturePhotoLibrary
         /// </summary>
         /// <param name="name"></param>
         /// <returns></returns>
-        public static string GetPictureNumberByName(string name)
+        public static string GetPictureNumberUrlByName(string name)
         {
             return string.Format(Setting.API_GetFileNameURL, UrlEncode(name));
         }

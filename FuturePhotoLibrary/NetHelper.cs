@@ -98,7 +98,7 @@ namespace FuturePhotoLibrary
             // The name is kept in a static field so the completion handler can report it; a second
             // call before the first completes overwrites it.
             _name = name;
-            WcNumber.DownloadStringAsync(new Uri(Helper.GetPictureNumberByName(_name)));
+            WcNumber.DownloadStringAsync(new Uri(Helper.GetPictureNumberUrlByName(_name)));
         }
 
         #endregion

@@ -24,7 +24,7 @@ namespace FuturePhotoLibrary
                 if (wcNumber == null)
                 {
                     wcNumber = new WebClient();
-                    wcNumber.DownloadStringCompleted += wc_DownloadStringCompleted;
+                    wcNumber.DownloadStringCompleted += wcNumber_DownloadStringCompleted;
                     return wcNumber;
                 }
                 else
@@ -182,7 +182,7 @@ namespace FuturePhotoLibrary
         #region 下载事件
 
         #region 下载图片编号
-        static void wc_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
+        static void wcNumber_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
             // A cancelled request raises no event at all, so subscribers get no completion notice
             // after a cancel.
